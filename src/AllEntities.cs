@@ -1,10 +1,6 @@
 using System.Collections.Generic;
 
 using Microsoft.Robotics.Simulation.Engine;
-using Microsoft.Robotics.Simulation.Partners;
-using V3 = Microsoft.Xna.Framework.Vector3;
-using V4 = Microsoft.Xna.Framework.Vector4;
-using Q = Microsoft.Xna.Framework.Quaternion;
 
 namespace ZALVETIA.Rescue
 {

@@ -4,28 +4,14 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using Microsoft.Ccr.Adapters.WinForms;
-using W3C.Soap;
-using Microsoft.Ccr.Core;
-using Microsoft.Dss.Core;
-using Microsoft.Dss.Core.Attributes;
-using Microsoft.Dss.Services.Constructor;
-using Microsoft.Dss.Services.Directory;
 using ZALVETIA.Rescue.Lib;
 using ZALVETIA.Rescue.Map;
-using ZALVETIA.Base.Doc;
-using Microsoft.Dss.ServiceModel.Dssp;
-using Microsoft.Dss.Core.DsspHttp;
-using submissionhttpdef = Microsoft.Dss.Services.Directory;
+using CS.Base.Doc;
 using Microsoft.Robotics.PhysicalModel;
-using Microsoft.Robotics.Simulation;
 using Microsoft.Robotics.Simulation.Engine;
-using Microsoft.Robotics.Simulation.Physics;
-using Microsoft.Robotics.Simulation.Sensors;
 using xw = Microsoft.Xna.Framework;
 
-using ZALVETIA.Base.RobotDesign;
-using submissionhttp = Microsoft.Dss.Services.Directory;
+using CS.Base.RobotDesign;
 
 namespace ZALVETIA.Rescue
 {
@@ -38,7 +24,7 @@ namespace ZALVETIA.Rescue
         private string YourKey = null;
         public DriveControlEvents eventsPort;
 
-        AllEntities allEntities = null;
+        AllEntities allEntities;
 
         private CompetitionLog myLog = new CompetitionLog();
 
@@ -568,10 +554,10 @@ namespace ZALVETIA.Rescue
         {
             try
             {
-                ZALVETIA.Base.RobotDesign.RE_Interface rdi = null;
+                CS.Base.RobotDesign.RE_Interface rdi = null;
                 string RDIFile = RscSYS.curPltfm.RDIFile;
                 if (File.Exists(RDIFile))
-                    rdi = (ZALVETIA.Base.RobotDesign.RE_Interface)CLR.Archive.Load_XMLObj(RDIFile, typeof(ZALVETIA.Base.RobotDesign.RE_Interface));
+                    rdi = (CS.Base.RobotDesign.RE_Interface)CLR.Archive.Load_XMLObj(RDIFile, typeof(CS.Base.RobotDesign.RE_Interface));
                 if (rdi != null)
                 {
                     ZALVETIA.Rescue.Lib.DIY_WheelWithArm_RobotEntity aent = new ZALVETIA.Rescue.Lib.DIY_WheelWithArm_RobotEntity(
@@ -600,10 +586,10 @@ namespace ZALVETIA.Rescue
         {
             try
             {
-                ZALVETIA.Base.RobotDesign.RE_Interface rdi = null;
+                CS.Base.RobotDesign.RE_Interface rdi = null;
                 string RDIFile = RscSYS.curPltfm.RDIFile;
                 if (File.Exists(RDIFile))
-                    rdi = (ZALVETIA.Base.RobotDesign.RE_Interface)CLR.Archive.Load_XMLObj(RDIFile, typeof(ZALVETIA.Base.RobotDesign.RE_Interface));
+                    rdi = (CS.Base.RobotDesign.RE_Interface)CLR.Archive.Load_XMLObj(RDIFile, typeof(CS.Base.RobotDesign.RE_Interface));
                 if (rdi != null)
                 {
                     ZALVETIA.Rescue.Lib.DIY_WheelWithArm_RobotEntity aent = new ZALVETIA.Rescue.Lib.DIY_WheelWithArm_RobotEntity(0,

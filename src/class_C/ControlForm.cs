@@ -1,21 +1,10 @@
 namespace ZALVETIA.Rescue
 {
     using ZALVETIA.Rescue.Lib;
-    using Microsoft.Dss.Core;
-    using Microsoft.Dss.Core.Attributes;
-    using Microsoft.Dss.Core.DsspHttp;
-    using Microsoft.Dss.ServiceModel.DsspServiceBase;
-    using Microsoft.Robotics.PhysicalModel;
-    using Microsoft.Robotics.Simulation;
     using Microsoft.Robotics.Simulation.Engine;
-    using Microsoft.Robotics.Simulation.Physics;
-    using Microsoft.Xna.Framework;
-    using Microsoft.Xna.Framework.Graphics;
     using System;
     using System.Collections.Generic;
     using System.Windows.Forms;
-    using xml = System.Xml;
-    using xmlpath = System.Xml.XPath;
     using xXNA = Microsoft.Xna.Framework;
     using aiLib = ZALVETIA.Rescue.Lib;
 

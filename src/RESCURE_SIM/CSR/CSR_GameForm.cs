@@ -7,7 +7,7 @@ using Microsoft.Robotics.Simulation.Engine;
 using CS.Device;
 using ZALVETIA.Rescue.Lib;
 using ZALVETIA.Rescue.Properties;
-using RED_StateMachine;
+using Base = CS.Base;
 
 namespace ZALVETIA.Rescue
 {

@@ -1,33 +1,18 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
-using System.Data;
 using System.Threading;
 using System.Windows.Forms;
-using System.Security;
-using System.Security.Cryptography;
 
-using Drawing = System.Drawing;
 using CDI = CS.Device.ComPortInfo;
 
 // Microsoft CCR and DSS Runtime
-using Microsoft.Dss.Core.Attributes;
 
 // Simulation namespaces
 using Microsoft.Robotics.PhysicalModel;
 using Microsoft.Robotics.Simulation.Physics;
 using Microsoft.Robotics.Simulation.Engine;
-using Microsoft.Robotics.Simulation;
-using M2D = Microsoft.Ccr.Adapters.WinForms;
 using PM = Microsoft.Robotics.PhysicalModel;
-using Microsoft.Robotics.Services.Simulation;
-using Microsoft.Ccr.Core;
-using RSCom;
-using System.Net.Sockets;
-using System.Runtime.InteropServices;
 
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Graphics;
 using Vector3 = Microsoft.Xna.Framework.Vector3;
 using ZALVETIA.Rescue.Lib;
 using CS.Base.Doc;

@@ -1,13 +1,9 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using ZALVETIA.Rescue.Genetic;
 using ZALVETIA.Rescue.Map;
-using ZALVETIA.Rescue.Props;
 using ZALVETIA.Rescue.Lib;
-using ZALVETIA.Rescue.Util.IR4;
 using CS.Base.Doc;
-using CS.RescuePanel;
 using Microsoft.Xna.Framework;
 using Microsoft.Robotics.Simulation.Engine;
 using Point = System.Drawing.Point;
@@ -672,11 +668,6 @@ namespace ZALVETIA.Rescue
             else PB_FieldMap.BackgroundImage = allEntities.FieldMap2;
         }
 
-        Point MapPanel_Location;
-        Size MapPanel_Size;
-        Point SensorPanel_Location;
-        Size SensorPanel_Size;
-        Size ControlFormSize;
 
         private void UpdateMapSensorPanel()
         {

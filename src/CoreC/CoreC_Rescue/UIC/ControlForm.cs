@@ -2,21 +2,11 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using System.Xml.Serialization;
 using CLR;
-using Microsoft.Ccr.Core;
-using Microsoft.Dss.Core.Actions;
 using Microsoft.Xna.Framework;
-using RSCGEAR;
 using ZALVETIA.Rescue.Lib;
 using CS.Base.Doc;
-using ZALVETIA.Rescue.UIC;
 using Microsoft.Robotics.Simulation.Engine;
-using Microsoft.Robotics.Simulation.Engine.Proxy;
-using ZALVETIA.Rescue.MapR.C;
-using RED_Maze;
-using RED_StateMachine;
-using RobotDebugForm;
 
 namespace ZALVETIA.Rescue
 {
@@ -498,7 +488,6 @@ namespace ZALVETIA.Rescue
 
         void LoakAtField(int fid)
         {
-            CameraView cv = new CameraView();
             Vector3 hight_edge = new Vector3(0, 0, 0);
             allEntities.Virtual_Blue.SetAIPoseUpdate(0);
             allEntities.Virtual_Red.SetAIPoseUpdate(0);

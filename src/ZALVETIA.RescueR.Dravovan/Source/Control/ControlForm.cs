@@ -1,14 +1,9 @@
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
-using Microsoft.Robotics.Simulation;
-using Microsoft.Robotics.Simulation.Physics;
 using Microsoft.Robotics.Simulation.Engine;
-using Microsoft.Ccr.Core;
-using Microsoft.Ccr.Adapters.WinForms;
 
 using Microsoft.Xna.Framework;
 
@@ -414,7 +409,7 @@ namespace ZALVETIA.Rescue
 
         private Bitmap LoadBitmapUnlocked(string file_name)
         {
-            using (Bitmap b = new Bitmap(file_name))
+            using (Bitmap b = new Bitmap(new MemoryStream(File.ReadAllBytes(file_name))))
             {
                 return new Bitmap(b);
             }

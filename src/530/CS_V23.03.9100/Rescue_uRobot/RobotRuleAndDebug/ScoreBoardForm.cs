@@ -2,13 +2,12 @@ using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Windows.Forms;
 using System.Diagnostics;
 using System.Runtime.InteropServices;
 using ZALVETIA.Rescue.Lib;
 
-using Base = ZALVETIA.Base;
+using Base = CS.Base;
 
 namespace ZALVETIA.Rescue
 {

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using ZALVETIA.Rescue.Lib;
 using System;
 using System.Collections.Generic;
 namespace ZALVETIA.Rescue

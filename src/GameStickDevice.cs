@@ -1,0 +1,7 @@
+namespace ZALVETIA.Rescue
+{
+    public class GameStickDevice
+    {
+        public string ProductName = "";
+    }
+}

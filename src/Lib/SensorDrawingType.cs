@@ -1,0 +1,7 @@
+namespace ZALVETIA.Rescue.Lib
+{
+    public enum SensorDrawingType
+    {
+        ProgressBar
+    }
+}

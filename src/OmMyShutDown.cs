@@ -1,0 +1,7 @@
+namespace ZALVETIA.Rescue
+{
+    /// <summary>The request to end the program.</summary>
+    public class OmMyShutDown
+    {
+    }
+}

@@ -1,0 +1,131 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using CS.Base.Doc;
+using Xunit;
+using ZALVETIA.Rescue;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace CS.Rescue.Tests
+{
+    /// <summary>Starts the simulator's window as the program does, and reaches its inner parts.</summary>
+    static class Sim
+    {
+        public static readonly Assembly App = typeof(ControlForm).Assembly;
+
+        /// <summary>The key the window holds: tests begin behind the licence check.</summary>
+        public static string Key => (string)typeof(ControlForm).GetField("MyKey", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+        /// <summary>A window made with the key, the platform chosen in its dialog, and loaded.</summary>
+        public static ControlForm Start(RscSYS.RSCAppID platform, bool icool = false, Func<OmMyShutDown, bool> shutDown = null)
+        {
+            Answer<PlatformSlectionForm>(f =>
+            {
+                ListBox list = Find<ListBox>(f, "list_Platforms");
+                list.SelectedItem = list.Items.Cast<RscPlatform>().First(p => p.AppID == platform);
+                Find<CheckBox>(f, "cb_ICOOL").Checked = icool;
+                Find<Button>(f, "bt_OK").PerformClick();
+            });
+            var form = new ControlForm(Key);
+            form.eventsPort = new DriveControlEvents(m => shutDown?.Invoke(m));
+            form.Show();
+            return form;
+        }
+
+        /// <summary>Answers the next dialog of type T (shown modally) with the action.</summary>
+        public static void Answer<T>(Action<T> action) where T : Form
+        {
+            Answer(f => f is T, f => action((T)f));
+        }
+
+        /// <summary>Clicks a button of the next message box.</summary>
+        public static void AnswerMessage(string button, Action<string> seen = null)
+        {
+            Answer(f => f.GetType().Name == "MessageBoxForm", f =>
+            {
+                seen?.Invoke(MessageText(f));
+                FindAll<Button>(f).First(b => b.Text.Replace("&", "") == button).PerformClick();
+            });
+        }
+
+        static string MessageText(Form f)
+        {
+            FieldInfo text = f.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+            return text == null ? f.Text : (string)text.GetValue(f);
+        }
+
+        static void Answer(Func<Form, bool> match, Action<Form> action)
+        {
+            var timer = new Timer { Interval = 30 };
+            timer.Tick += (s, e) =>
+            {
+                Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => match(x) && x.Visible);
+                if (f == null) return;
+                timer.Stop();
+                timer.Dispose();
+                action(f);
+            };
+            timer.Start();
+        }
+
+        public static T Find<T>(Control parent, string name) where T : Control
+        {
+            return (T)parent.Controls.Find(name, true).First();
+        }
+
+        static System.Collections.Generic.IEnumerable<T> FindAll<T>(Control parent) where T : Control
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c is T t) yield return t;
+                foreach (T d in FindAll<T>(c)) yield return d;
+            }
+        }
+
+        public static object Get(object o, string name)
+        {
+            Type t = o as Type ?? o.GetType();
+            object target = o is Type ? null : o;
+            const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+            for (; t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, all);
+                if (f != null) return f.GetValue(target);
+                PropertyInfo p = t.GetProperty(name, all);
+                if (p != null) return p.GetValue(target);
+            }
+            throw new MissingMemberException(name);
+        }
+
+        public static void Set(object o, string name, object value)
+        {
+            Type t = o as Type ?? o.GetType();
+            object target = o is Type ? null : o;
+            const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+            for (; t != null; t = t.BaseType)
+            {
+                FieldInfo f = t.GetField(name, all);
+                if (f != null) { f.SetValue(target, value); return; }
+                PropertyInfo p = t.GetProperty(name, all);
+                if (p != null) { p.SetValue(target, value); return; }
+            }
+            throw new MissingMemberException(name);
+        }
+
+        public static object Call(object o, string method, params object[] args)
+        {
+            Type t = o as Type ?? o.GetType();
+            object target = o is Type ? null : o;
+            const BindingFlags all = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static;
+            for (; t != null; t = t.BaseType)
+                foreach (MethodInfo m in t.GetMethods(all))
+                    if (m.Name == method && m.GetParameters().Length == args.Length)
+                        return m.Invoke(target, args);
+            throw new MissingMethodException(method);
+        }
+
+        public static Type AppType(string name) => App.GetType(name, true);
+    }
+}
