@@ -403,6 +403,7 @@ namespace ZALVETIA.Rescue
                 this.allEntities.Real_Red.ReSendCmd();
 
             game_controlers.Update();
+            DriveRobotByJoyStick();
             this.UpdateSensorValueToGUI();
             if (GameInfo.game_state == GameState.World1 || GameInfo.game_state == GameState.World2)
             {
@@ -481,12 +482,12 @@ namespace ZALVETIA.Rescue
             if (RobotDebugForm.IsHandleCreated && !RobotDebugForm.IsDisposed)
             {
                 string str = "";
-                if (RobotDebugForm.DebugRobot == (int)RobotID.Blue1)
+                if (RobotDebugForm.DebugRobot == 11)
                 {
                     str = allEntities.Virtual_Blue.GetDebugInfo();
                     RobotDebugForm.UpdateDebugInfo(str, true);
                 }
-                else if (RobotDebugForm.DebugRobot == (int)RobotID.Red1)
+                else if (RobotDebugForm.DebugRobot == 21)
                 {
                     str = allEntities.Virtual_Red.GetDebugInfo();
                     RobotDebugForm.UpdateDebugInfo(str, false);

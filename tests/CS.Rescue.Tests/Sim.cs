@@ -5,6 +5,8 @@ using System.Windows.Forms;
 using CS.Base.Doc;
 using Xunit;
 using ZALVETIA.Rescue;
+using ZALVETIA.Rescue.Lib;
+using FieldInfo = System.Reflection.FieldInfo;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -127,5 +129,30 @@ namespace CS.Rescue.Tests
         }
 
         public static Type AppType(string name) => App.GetType(name, true);
+
+        /// <summary>A member of the game's state (GameInfo).</summary>
+        public static object Game(string member) => Get(AppType("ZALVETIA.Rescue.Lib.GameInfo"), member);
+        public static void SetGame(string member, object value) => Set(AppType("ZALVETIA.Rescue.Lib.GameInfo"), member, value);
+        public static GameTeam Team(RobotID id) => (GameTeam)Game(id == RobotID.Blue1 ? "BlueTeam" : "RedTeam");
+
+        public static object Entities(ControlForm form, string member) => Get(Get(form, "allEntities"), member);
+        public static DIY_WheelWithArm_RobotEntity Robot(ControlForm form, RobotID id) =>
+            (DIY_WheelWithArm_RobotEntity)Entities(form, id == RobotID.Blue1 ? "Virtual_Blue" : "Virtual_Red");
+
+        public static string AI(string name) => System.IO.Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ai", name);
+
+        /// <summary>Loads an AI library into a team's robot the way the Load label does.</summary>
+        public static void LoadAI(ControlForm form, RobotID id, string file)
+        {
+            Answer<LoadAIForm>(f =>
+            {
+                Find<TextBox>(f, "tb_File").Text = file;
+                Find<Button>(f, "bt_OK").PerformClick();
+            });
+            Call(form, id == RobotID.Blue1 ? "LoadAI_BLueA" : "LoadAI_RedA");
+        }
+
+        /// <summary>Waits for the frame thread to move the entities on.</summary>
+        public static void Frames(int ms) => System.Threading.Thread.Sleep(ms);
     }
 }

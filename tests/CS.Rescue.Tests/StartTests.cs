@@ -1,3 +1,5 @@
+using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using CS.Base.Doc;
 using Xunit;
@@ -31,6 +33,65 @@ namespace CS.Rescue.Tests
             Assert.True(Sim.Find<Label>(form, "lable_CaptureBMP").Visible);
             Assert.True(((Form)Sim.Get(form, "scoreForm")).Visible);
             form.Dispose();
+        }
+
+        [Fact]
+        public void DesignerWiresTheClicksOfPanelsAndButtons()
+        {
+            ControlForm form = Sim.Start(RscSYS.RSCAppID.RescueA);
+            Click(Sim.Find<Label>(form, "lb_CompetitionPanel"));
+            Assert.True(Sim.Find<PictureBox>(form, "pB_GameReset").Visible);
+            Assert.False(Sim.Find<PictureBox>(form, "picJoystickA").Visible);
+            Click(Sim.Find<Label>(form, "lb_PracricePanel"));
+            Assert.True(Sim.Find<PictureBox>(form, "pB_AI").Visible);
+
+            Panel map = Sim.Find<Panel>(form, "panel_Map"), sensors = Sim.Find<Panel>(form, "panel_Sensors");
+            Assert.Equal(new Size(211, 18), map.Size);
+            Click(Sim.Find<PictureBox>(form, "pB_MapCtl"));
+            Assert.Equal(new Size(211, 164), map.Size);
+            Click(Sim.Find<PictureBox>(form, "pB_SensorsCtl"));
+            Assert.Equal(new Size(211, 18), sensors.Size);
+            Assert.Equal(map.Bottom, sensors.Top);
+            form.Dispose();
+        }
+
+        static void Click(Control c) => Sim.Call(c, "OnClick", System.EventArgs.Empty);
+
+        [Fact]
+        public void ScoreBoardDrawsTimeScoresAndTheLastFourEvents()
+        {
+            var board = new ScoreBoardForm();
+            board.Show();
+            Sim.Team(RobotID.Blue1).Score = 100;
+            Bitmap Draw(string time, params string[] events)
+            {
+                var items = events.Select(e => new ControlForm.SBInfoItem(e[0] % 2 == 0 ? RobotID.Blue1 : RobotID.Red1, e)).ToList();
+                for (int i = 0; i < 4 && !board.Visible; i++) board.UpdateInfo(time, items);
+                board.UpdateInfo(time, items);
+                return new Bitmap(Sim.Find<PictureBox>(board, "pictureBox1").BackgroundImage);
+            }
+            Bitmap five = Draw("05:00", "A", "B", "C", "D", "E");
+            Bitmap lastFour = Draw("05:00", "B", "C", "D", "E");
+            Bitmap otherTime = Draw("04:59", "B", "C", "D", "E");
+            Sim.Team(RobotID.Blue1).Score = 123;
+            Bitmap otherScore = Draw("04:59", "B", "C", "D", "E");
+            Bitmap firstFour = Draw("04:59", "A", "B", "C", "D");
+
+            Assert.Equal(0, Differ(five, lastFour, new Rectangle(0, 0, 1366, 97)));
+            Assert.True(Differ(lastFour, otherTime, new Rectangle(600, 38, 160, 40)) > 0);
+            Assert.Equal(0, Differ(lastFour, otherTime, new Rectangle(0, 0, 590, 97)));
+            Assert.True(Differ(otherTime, otherScore, new Rectangle(449, 38, 120, 40)) > 0);
+            Assert.True(Differ(otherScore, firstFour, new Rectangle(1000, 0, 366, 97)) > 0);
+            board.Dispose();
+        }
+
+        static int Differ(Bitmap a, Bitmap b, Rectangle r)
+        {
+            int n = 0;
+            for (int y = r.Top; y < r.Bottom; y++)
+                for (int x = r.Left; x < r.Right; x++)
+                    if (a.GetPixel(x, y) != b.GetPixel(x, y)) n++;
+            return n;
         }
     }
 }

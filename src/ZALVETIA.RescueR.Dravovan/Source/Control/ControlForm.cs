@@ -462,6 +462,13 @@ namespace ZALVETIA.Rescue
         }
         private void PlaySound(string sound)
         {
+            try
+            {
+                new System.Media.SoundPlayer(CSF.Get(CSFolder.Rescue) + sound).Play();
+            }
+            catch (Exception)
+            {
+            }
         }
 
         private void Add_IAgent()
