@@ -38,7 +38,7 @@ namespace ZALVETIA.Rescue.Map
                     }
                     g.FillPolygon(Brushes.Black, corners);
                 }
-                bmp.Save(file, ImageFormat.Bmp);
+                using (Stream s = File.Create(file)) bmp.Save(s, ImageFormat.Bmp);
             }
         }
 

@@ -152,6 +152,23 @@ namespace CS.Rescue.Tests
             Call(form, id == RobotID.Blue1 ? "LoadAI_BLueA" : "LoadAI_RedA");
         }
 
+        /// <summary>Sends a key to the window's KeyDown handler while Mono's keyboard state holds Control down.</summary>
+        public static void PressWithControl(ControlForm form, Keys key)
+        {
+            Type xplat = typeof(Form).Assembly.GetType("System.Windows.Forms.XplatUI");
+            object driver = Get(xplat, "driver");
+            var state = (byte[])Get(Get(driver, "Keyboard"), "key_state_table");
+            state[(int)Keys.ControlKey] = 0x80;
+            try
+            {
+                Call(form, "ControlForm_KeyDown", form, new KeyEventArgs(Keys.Control | key));
+            }
+            finally
+            {
+                state[(int)Keys.ControlKey] = 0;
+            }
+        }
+
         /// <summary>Waits for the frame thread to move the entities on.</summary>
         public static void Frames(int ms) => System.Threading.Thread.Sleep(ms);
     }
