@@ -18,6 +18,7 @@ namespace CS.Rescue.Tests
         {
             blue = Sim.Robot(form, RobotID.Blue1);
             blue.SetPose(new xna.Vector3(0.6f, 0.022f, 0.4f), new xna.Vector3(0, 0, 0));
+            Sim.Frames(100);
         }
 
         public void Dispose() => form.Dispose();

@@ -7,6 +7,8 @@ using Xunit;
 using ZALVETIA.Rescue;
 using ZALVETIA.Rescue.Lib;
 using FieldInfo = System.Reflection.FieldInfo;
+using System.Collections.Generic;
+using xna = Microsoft.Xna.Framework;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -23,6 +25,7 @@ namespace CS.Rescue.Tests
         /// <summary>A window made with the key, the platform chosen in its dialog, and loaded.</summary>
         public static ControlForm Start(RscSYS.RSCAppID platform, bool icool = false, Func<OmMyShutDown, bool> shutDown = null)
         {
+            Fresh();
             Answer<PlatformSlectionForm>(f =>
             {
                 ListBox list = Find<ListBox>(f, "list_Platforms");
@@ -34,6 +37,16 @@ namespace CS.Rescue.Tests
             form.eventsPort = new DriveControlEvents(m => shutDown?.Invoke(m));
             form.Show();
             return form;
+        }
+
+        /// <summary>What a new process starts with: an empty engine, no objects, the game in World 1.</summary>
+        public static void Fresh()
+        {
+            var entities = (System.Collections.IList)Get(typeof(Microsoft.Robotics.Simulation.Engine.SimulationEngine), "entities");
+            lock (entities) entities.Clear();
+            lock (RE_GEM.All) RE_GEM.All.Clear();
+            SetGame("World", Enum.ToObject(AppType("ZALVETIA.Rescue.GameWorld"), 0));
+            SetGame("bCoSpaceGame", false);
         }
 
         /// <summary>Answers the next dialog of type T (shown modally) with the action.</summary>
@@ -167,6 +180,20 @@ namespace CS.Rescue.Tests
             {
                 state[(int)Keys.ControlKey] = 0;
             }
+        }
+
+        public static void Tick(ControlForm form) => Call(form, "MyUpdate_Tick", null, EventArgs.Empty);
+        public static void Click(ControlForm form, string handler) => Call(form, handler, null, EventArgs.Empty);
+        public static string State => Game("game_state").ToString();
+        public static FieldDesigner Field(ControlForm form, int id) => (FieldDesigner)Entities(form, "Field" + id);
+        public static List<ControlForm.SBInfoItem> Board(ControlForm form) => (List<ControlForm.SBInfoItem>)Get(form, "SBInfoRec");
+
+        /// <summary>Stands a robot still, heading 0, with its colour sensors either side of a field-local point.</summary>
+        public static void Place(DIY_WheelWithArm_RobotEntity robot, FieldDesigner field, float x, float z)
+        {
+            robot.SetSpeed(0, 0);
+            robot.SetPose(new xna.Vector3(field.Position.X + x, 0.022f, field.Position.Z + z - 0.08f), new xna.Vector3());
+            Frames(80);
         }
 
         /// <summary>Waits for the frame thread to move the entities on.</summary>
