@@ -25,7 +25,7 @@ namespace ZALVETIA.Rescue.Lib
         {
             public string Name;
             public int Min1, Max1, Min2, Max2, Min3, Max3;
-            public int AMin, AMax = 1000;
+            public int AMin, AMax;
 
             public ColorRange(string name, int min1, int max1, int min2, int max2, int min3, int max3)
             {

@@ -55,6 +55,16 @@ namespace CS.Rescue.Tests
             Answer(f => f is T, f => action((T)f));
         }
 
+        /// <summary>Answers the next file dialog with a file name.</summary>
+        public static void AnswerFile(string title, string file)
+        {
+            Answer(f => f.Text == title, f =>
+            {
+                FindAll<ComboBox>(f).First(c => c.Visible && c.DropDownStyle == ComboBoxStyle.DropDown).Text = file;
+                FindAll<Button>(f).First(b => b.Text.Replace("&", "") == "Save" || b.Text.Replace("&", "") == "Open").PerformClick();
+            });
+        }
+
         /// <summary>Clicks a button of the next message box.</summary>
         public static void AnswerMessage(string button, Action<string> seen = null)
         {
@@ -71,7 +81,7 @@ namespace CS.Rescue.Tests
             return text == null ? f.Text : (string)text.GetValue(f);
         }
 
-        static void Answer(Func<Form, bool> match, Action<Form> action)
+        public static void Answer(Func<Form, bool> match, Action<Form> action)
         {
             var timer = new Timer { Interval = 30 };
             timer.Tick += (s, e) =>
@@ -90,7 +100,7 @@ namespace CS.Rescue.Tests
             return (T)parent.Controls.Find(name, true).First();
         }
 
-        static System.Collections.Generic.IEnumerable<T> FindAll<T>(Control parent) where T : Control
+        public static System.Collections.Generic.IEnumerable<T> FindAll<T>(Control parent) where T : Control
         {
             foreach (Control c in parent.Controls)
             {
