@@ -33,18 +33,18 @@ static int opened[MAXJOY];
 static int32_t axes[MAXJOY][6];
 static uint32_t buttons[MAXJOY];
 
+/* (Re)opens joystick id: each search for devices starts from their present state. */
 static int Open(int id)
 {
-    if (id < 0 || id >= MAXJOY) return -1;
-    if (!opened[id]) {
-        char name[64];
-        const char *file = getenv("CSR_JOYSTICK");
-        if (id != 0 || !file) { snprintf(name, sizeof name, "/dev/input/js%d", id); file = name; }
-        fds[id] = open(file, O_RDONLY | O_NONBLOCK);
-        if (fds[id] < 0) return -1;
-        opened[id] = 1;
-        for (int a = 0; a < 6; a++) axes[id][a] = 32767;
-    }
+    char name[64];
+    const char *file = getenv("CSR_JOYSTICK");
+    if (opened[id]) close(fds[id]);
+    opened[id] = 0;
+    buttons[id] = 0;
+    for (int a = 0; a < 6; a++) axes[id][a] = 32767;
+    if (id != 0 || !file) { snprintf(name, sizeof name, "/dev/input/js%d", id); file = name; }
+    fds[id] = open(file, O_RDONLY | O_NONBLOCK);
+    opened[id] = fds[id] >= 0;
     return fds[id];
 }
 
@@ -52,6 +52,7 @@ int joyGetNumDevs(void) { return MAXJOY; }
 
 int joyGetDevCaps(intptr_t id, JOYCAPS *caps, int size)
 {
+    if (id < 0 || id >= MAXJOY) return JOYERR_PARMS;
     if (Open((int)id) < 0) return JOYERR_UNPLUGGED;
     memset(caps, 0, sizeof *caps);
     strcpy(caps->szPname, "Linux joystick");
@@ -60,10 +61,10 @@ int joyGetDevCaps(intptr_t id, JOYCAPS *caps, int size)
 
 int joyGetPosEx(int id, JOYINFOEX *info)
 {
-    int fd = Open(id);
-    if (fd < 0) return JOYERR_UNPLUGGED;
+    if (id < 0 || id >= MAXJOY) return JOYERR_PARMS;
+    if (!opened[id]) return JOYERR_UNPLUGGED;
     struct js_event e;
-    while (read(fd, &e, sizeof e) == sizeof e) {
+    while (read(fds[id], &e, sizeof e) == sizeof e) {
         int type = e.type & ~0x80;
         if (type == 1 && e.number < 32) {
             if (e.value) buttons[id] |= 1u << e.number; else buttons[id] &= ~(1u << e.number);
