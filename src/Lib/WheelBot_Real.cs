@@ -27,7 +27,7 @@ namespace ZALVETIA.Rescue.Lib
         string pending = "";
         int[] values;
         int teleport;
-        DateTime lastData = DateTime.MinValue;
+        DateTime lastAnswer = DateTime.MinValue;
 
         public WheelBot_Real(string name, ComPara para, string id, RE_Interface inter)
         {
@@ -50,7 +50,7 @@ namespace ZALVETIA.Rescue.Lib
         /// <summary>Whether the robot answered in the last two seconds.</summary>
         public bool bCommunicating
         {
-            get { return bConnected && (DateTime.Now - lastData).TotalSeconds < 2; }
+            get { return bConnected && (DateTime.Now - lastAnswer).TotalSeconds < 2; }
         }
 
         public RE_Interface Get_RE_Interface()
@@ -157,7 +157,11 @@ namespace ZALVETIA.Rescue.Lib
             {
                 string[] w = pending.Substring(0, nl).Trim().Split(' ');
                 pending = pending.Substring(nl + 1);
-                if (w[0] == "ID" && w.Length == 2) robotID = w[1];
+                if (w[0] == "ID" && w.Length == 2)
+                {
+                    robotID = w[1];
+                    lastAnswer = DateTime.Now;
+                }
                 if (w[0] == "DATA" && w.Length > 1)
                 {
                     var v = new List<int>();
@@ -167,7 +171,7 @@ namespace ZALVETIA.Rescue.Lib
                     teleport = v[v.Count - 1];
                     v.RemoveAt(v.Count - 1);
                     values = v.ToArray();
-                    lastData = DateTime.Now;
+                    lastAnswer = DateTime.Now;
                 }
             }
         }
