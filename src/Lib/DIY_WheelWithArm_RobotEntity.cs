@@ -67,6 +67,7 @@ namespace ZALVETIA.Rescue.Lib
         delegate void SuperObjFn(int x, int y, int num);
 
         IntPtr aiModule = IntPtr.Zero;
+        string aiArchive = "";
         TextFn aiTeamName, aiDebugInfo;
         RunAIFn aiRun;
         TeleportFn aiTeleport;
@@ -213,6 +214,9 @@ namespace ZALVETIA.Rescue.Lib
             aiSuperObj = Marshal.GetDelegateForFunctionPointer<SuperObjFn>(super);
             aiDebugInfo = Marshal.GetDelegateForFunctionPointer<TextFn>(debug);
             AI_File = file;
+            using (var md5 = System.Security.Cryptography.MD5.Create())
+                aiArchive = "AI File: " + Path.GetFileName(file) + "\r\nTeam: " + GetTeamName() + "\r\nMD5: "
+                    + BitConverter.ToString(md5.ComputeHash(File.ReadAllBytes(file))).Replace("-", "");
             return true;
         }
 
@@ -234,13 +238,10 @@ namespace ZALVETIA.Rescue.Lib
             return AI_File;
         }
 
-        /// <summary>What identifies the loaded AI: its file, team and the MD5 of the file.</summary>
+        /// <summary>What identifies the AI last loaded (also after the game's end unloads it): its file, team and the MD5 of the file.</summary>
         public string Get_AI_ArchiveString()
         {
-            if (AI_File == null) return "";
-            using (var md5 = System.Security.Cryptography.MD5.Create())
-                return "AI File: " + Path.GetFileName(AI_File) + "\r\nTeam: " + GetTeamName() + "\r\nMD5: "
-                    + BitConverter.ToString(md5.ComputeHash(File.ReadAllBytes(AI_File))).Replace("-", "");
+            return aiArchive;
         }
 
         /// <summary>

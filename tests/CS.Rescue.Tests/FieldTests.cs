@@ -181,6 +181,15 @@ namespace CS.Rescue.Tests
         public void CtrlF10SavesTheFieldDesignAndItsObstaclePictures()
         {
             ControlForm form = Sim.Start(RscSYS.RSCAppID.RescueA);
+            string archive = (string)Sim.Get(form, "Map_ArchiveFile");
+            byte[] shipped = File.ReadAllBytes(archive);
+            try { CtrlF10(form); }
+            finally { File.WriteAllBytes(archive, shipped); }
+            form.Dispose();
+        }
+
+        static void CtrlF10(ControlForm form)
+        {
             var blocks = (List<TriangleMeshEnvironmentEntity>)Sim.Entities(form, "EnObjs");
             blocks[0].Position += new xna.Vector3(0.2f, 0, 0);
             string design = (string)Sim.Get(form, "Map_DesignDir");
@@ -202,7 +211,6 @@ namespace CS.Rescue.Tests
             if (Directory.Exists(unzipped)) Directory.Delete(unzipped, true);
             Archive.UnZipFolder((string)Sim.Get(form, "Map_ArchiveFile"), unzipped, Archive.GetMap());
             Assert.Equal(File.ReadAllText(design + "Field.fd"), File.ReadAllText(Path.Combine(unzipped, "Design", "Field.fd")));
-            form.Dispose();
         }
 
         static string Dir() => Path.Combine(Path.GetTempPath(), "csr-field");

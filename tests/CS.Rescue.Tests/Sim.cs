@@ -55,6 +55,15 @@ namespace CS.Rescue.Tests
             Answer(f => f is T, f => action((T)f));
         }
 
+        /// <summary>What the message box that the action shows says; its button is clicked.</summary>
+        public static string Said(Action act, string button = "OK")
+        {
+            string said = null;
+            AnswerMessage(button, m => said = m);
+            act();
+            return said;
+        }
+
         /// <summary>Answers the next file dialog with a file name.</summary>
         public static void AnswerFile(string title, string file)
         {

@@ -52,6 +52,7 @@ namespace CS.Rescue.Tests
             Click(Sim.Find<PictureBox>(form, "pB_SensorsCtl"));
             Assert.Equal(new Size(211, 18), sensors.Size);
             Assert.Equal(map.Bottom, sensors.Top);
+            Assert.Equal("Rescue RCAP Ver:" + RscSYS.RSCVersion + "   Core Ver :" + CSF.CoreVersion, Sim.Said(() => Sim.PressWithControl(form, Keys.V)));
             form.Dispose();
         }
 

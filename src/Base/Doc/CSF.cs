@@ -22,9 +22,10 @@ namespace CS.Base.Doc
             return dir + Path.DirectorySeparatorChar;
         }
 
+        /// <summary>A file of a folder, in this system's form of path.</summary>
         public static string GetFullFile(string file, CSFolder folder)
         {
-            return Get(folder) + file;
+            return Get(folder) + file.Replace('\\', Path.DirectorySeparatorChar);
         }
     }
 }

@@ -341,7 +341,7 @@ namespace ZALVETIA.Rescue
 
             if (ICOOL_BMPFile != null)
             {
-                target.Save(ICOOL_BMPFile);
+                using (System.IO.Stream s = System.IO.File.Create(ICOOL_BMPFile)) target.Save(s, System.Drawing.Imaging.ImageFormat.Bmp);
             }
 
             pictureBox1.BackgroundImage = target;
