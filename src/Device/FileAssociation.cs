@@ -5,7 +5,7 @@ using Microsoft.Win32;
 
 namespace CS.Device
 {
-    /// <summary>Whether the system has a program to open files of an extension (".pdf").</summary>
+    /// <summary>Whether the system has a program to open files of an extension (".pdf"), and how to open one with it.</summary>
     public static class FileAssociation
     {
         public static bool IsAssociated(string ext)
@@ -26,6 +26,13 @@ namespace CS.Device
             {
                 return false;
             }
+        }
+
+        /// <summary>How to open a file with the program its extension is associated with: the shell on Windows, xdg-open elsewhere.</summary>
+        public static ProcessStartInfo OpenWith(string file)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT) return new ProcessStartInfo(file);
+            return new ProcessStartInfo("xdg-open", "\"" + file + "\"") { UseShellExecute = false };
         }
 
         /// <summary>The MIME type of an extension, from the system's /etc/mime.types.</summary>

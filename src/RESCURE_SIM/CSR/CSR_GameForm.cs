@@ -64,7 +64,7 @@ namespace ZALVETIA.Rescue
                         return;
                     }
                     System.Diagnostics.Process p = new System.Diagnostics.Process();
-                    p.StartInfo.FileName = strHelpFile;
+                    p.StartInfo = FileAssociation.OpenWith(strHelpFile);
                     p.Start();
                 }
                 else //not exist, show chm help
@@ -79,7 +79,7 @@ namespace ZALVETIA.Rescue
                             return;
                         }
                         System.Diagnostics.Process p = new System.Diagnostics.Process();
-                        p.StartInfo.FileName = strHelpFile;
+                        p.StartInfo = FileAssociation.OpenWith(strHelpFile);
                         p.Start();
                     }
                     else
