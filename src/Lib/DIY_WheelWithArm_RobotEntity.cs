@@ -343,35 +343,38 @@ namespace ZALVETIA.Rescue.Lib
         {
             FieldDesigner field = FieldDesigner.At(Position);
             var values = new List<int>();
+            Color left = field == null ? Color.Empty : SeenColor(field, RulePos_Current.Left_CS_Pos);
+            Color right = field == null ? Color.Empty : SeenColor(field, RulePos_Current.Right_CS_Pos);
+            xna.Vector3 pos = GonvertTo_PositionOnField(Position);
+            bool bPosition = aiPoseUpdate != 0 && !bInBlindArea;
             for (int i = (int)COMPONENT_ENUM.Bottom; i < (int)COMPONENT_ENUM.GPSReceiver3; i++)
             {
                 RE_Component comp = DIY_Helper.FindComponent(design, (COMPONENT_ENUM)i);
-                if (comp != null) values.Add(field == null ? 0 : Sense(field, comp));
+                if (comp == null) continue;
+                if (field == null)
+                {
+                    values.Add(0);
+                    continue;
+                }
+                switch (comp.Component)
+                {
+                    case COMPONENT_ENUM.DistanceLeft: values.Add(Distance(field, 45, comp.Max)); break;
+                    case COMPONENT_ENUM.DistanceFront: values.Add(Distance(field, 0, comp.Max)); break;
+                    case COMPONENT_ENUM.DistanceRight: values.Add(Distance(field, -45, comp.Max)); break;
+                    case COMPONENT_ENUM.ColorLeft_R: values.Add(left.R); break;
+                    case COMPONENT_ENUM.ColorLeft_G: values.Add(left.G); break;
+                    case COMPONENT_ENUM.ColorLeft_B: values.Add(left.B); break;
+                    case COMPONENT_ENUM.ColorRight_R: values.Add(right.R); break;
+                    case COMPONENT_ENUM.ColorRight_G: values.Add(right.G); break;
+                    case COMPONENT_ENUM.ColorRight_B: values.Add(right.B); break;
+                    case COMPONENT_ENUM.GPSReceiver1: values.Add(bPosition ? (int)pos.X : 0); break;
+                    case COMPONENT_ENUM.GPSReceiver2: values.Add(bPosition ? (int)pos.Z : 0); break;
+                    case COMPONENT_ENUM.Compass: values.Add((int)Rotation.Y % 360); break;
+                    case COMPONENT_ENUM.Timer: values.Add(gameTime); break;
+                    default: values.Add(0); break;
+                }
             }
             return values.ToArray();
-        }
-
-        int Sense(FieldDesigner field, RE_Component comp)
-        {
-            xna.Vector3 pos = GonvertTo_PositionOnField(Position);
-            bool bPosition = aiPoseUpdate != 0 && !bInBlindArea;
-            switch (comp.Component)
-            {
-                case COMPONENT_ENUM.DistanceLeft: return Distance(field, 45, comp.Max);
-                case COMPONENT_ENUM.DistanceFront: return Distance(field, 0, comp.Max);
-                case COMPONENT_ENUM.DistanceRight: return Distance(field, -45, comp.Max);
-                case COMPONENT_ENUM.ColorLeft_R: return SeenColor(field, RulePos_Current.Left_CS_Pos).R;
-                case COMPONENT_ENUM.ColorLeft_G: return SeenColor(field, RulePos_Current.Left_CS_Pos).G;
-                case COMPONENT_ENUM.ColorLeft_B: return SeenColor(field, RulePos_Current.Left_CS_Pos).B;
-                case COMPONENT_ENUM.ColorRight_R: return SeenColor(field, RulePos_Current.Right_CS_Pos).R;
-                case COMPONENT_ENUM.ColorRight_G: return SeenColor(field, RulePos_Current.Right_CS_Pos).G;
-                case COMPONENT_ENUM.ColorRight_B: return SeenColor(field, RulePos_Current.Right_CS_Pos).B;
-                case COMPONENT_ENUM.GPSReceiver1: return bPosition ? (int)pos.X : 0;
-                case COMPONENT_ENUM.GPSReceiver2: return bPosition ? (int)pos.Z : 0;
-                case COMPONENT_ENUM.Compass: return (int)Rotation.Y % 360;
-                case COMPONENT_ENUM.Timer: return gameTime;
-            }
-            return 0;
         }
 
         /// <summary>Centimetres from the robot's centre to an obstacle or the field's edge, at an angle to the left of its heading.</summary>

@@ -39,12 +39,13 @@ namespace CS.Rescue.Tests
             return form;
         }
 
-        /// <summary>What a new process starts with: an empty engine, no objects, the game in World 1.</summary>
+        /// <summary>What a new process starts with: an empty engine, no objects or fields, the game in World 1.</summary>
         public static void Fresh()
         {
             var entities = (System.Collections.IList)Get(typeof(Microsoft.Robotics.Simulation.Engine.SimulationEngine), "entities");
             lock (entities) entities.Clear();
             lock (RE_GEM.All) RE_GEM.All.Clear();
+            Array.Clear(FieldDesigner.Loaded, 0, FieldDesigner.Loaded.Length);
             SetGame("World", Enum.ToObject(AppType("ZALVETIA.Rescue.GameWorld"), 0));
             SetGame("bCoSpaceGame", false);
         }
