@@ -38,14 +38,16 @@ namespace CLR
             File.Delete(tmp);
         }
 
-        /// <summary>Unzips the encoded zipFile into the folder.</summary>
+        /// <summary>Unzips the encoded zipFile into the folder; an entry that would land outside it throws.</summary>
         public static void UnZipFolder(string zipFile, string folder, object map)
         {
+            string root = Path.GetFullPath(LocalPath(folder)).TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             using (ZipArchive zip = Open(zipFile, map))
             {
                 foreach (ZipArchiveEntry entry in zip.Entries)
                 {
-                    string target = Path.Combine(LocalPath(folder), LocalPath(entry.FullName));
+                    string target = Path.GetFullPath(Path.Combine(root, LocalPath(entry.FullName)));
+                    if (!target.StartsWith(root, StringComparison.Ordinal)) throw new IOException(entry.FullName + " lies outside " + folder + ".");
                     Directory.CreateDirectory(Path.GetDirectoryName(target));
                     if (entry.Name.Length > 0) entry.ExtractToFile(target, true);
                 }

@@ -17,10 +17,12 @@ namespace CS.Device
                         return key != null && key.GetValue("") != null;
                 string mime = MimeType(ext);
                 if (mime == null) return false;
-                var p = Process.Start(new ProcessStartInfo("xdg-mime", "query default " + mime) { UseShellExecute = false, RedirectStandardOutput = true });
-                string app = p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-                return app.Trim().Length > 0;
+                using (var p = Process.Start(new ProcessStartInfo("xdg-mime", "query default " + mime) { UseShellExecute = false, RedirectStandardOutput = true }))
+                {
+                    string app = p.StandardOutput.ReadToEnd();
+                    p.WaitForExit();
+                    return app.Trim().Length > 0;
+                }
             }
             catch
             {

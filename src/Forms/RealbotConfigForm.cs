@@ -38,9 +38,9 @@ namespace ZALVETIA.Rescue
         void Connect(WheelBot_Real robot)
         {
             if (robot == null) return;
-            AddRealRobotForm dlg = new AddRealRobotForm(robot.nickname, robot.MyID);
-            if (dlg.ShowDialog() == DialogResult.OK && !robot.Connect(dlg.PortPara, dlg.RobotID))
-                MessageBox.Show("Failed to connect " + robot.nickname + ".");
+            using (AddRealRobotForm dlg = new AddRealRobotForm(robot.nickname, robot.MyID))
+                if (dlg.ShowDialog() == DialogResult.OK && !robot.Connect(dlg.PortPara, dlg.RobotID))
+                    MessageBox.Show("Failed to connect " + robot.nickname + ".");
             UpdateState();
         }
 

@@ -26,6 +26,7 @@ namespace ZALVETIA.Rescue.Lib
 
         public override void Update(FrameUpdate update)
         {
+            base.Update(update);
             lock (poseLock)
             {
                 float vl = LeftSpeed * SpeedUnit * SpeedRatio, vr = RightSpeed * SpeedUnit * SpeedRatio;

@@ -83,7 +83,7 @@ namespace ZALVETIA.Rescue.Lib
             foreach (FieldDesigner f in Loaded)
             {
                 if (f == null) continue;
-                if (Math.Abs(pos.X - f.Position.X) < f.field_info.Dimension.X && Math.Abs(pos.Z - f.Position.Z) < f.field_info.Dimension.Y)
+                if (Math.Abs(pos.X - f.Position.X) < f.field_info.Dimension.X / 2 && Math.Abs(pos.Z - f.Position.Z) < f.field_info.Dimension.Y / 2)
                     return f;
             }
             return null;

@@ -30,6 +30,7 @@ namespace ZALVETIA.Rescue.Map
 
         public override void Update(FrameUpdate update)
         {
+            base.Update(update);
             iUpdateCount++;
         }
     }

@@ -107,6 +107,19 @@ namespace CS.Rescue.Tests
             File.WriteAllText(zip, "old");
             Archive.UnZipFile(zip + ".enc", Archive.GetMap());
             Assert.Equal(new FileInfo(Path.Combine(out1, "Design", "FieldA", "a.txt")).Length, new FileInfo(zip).Length);
+
+            string escaped = Path.Combine(Dir, "escaped.txt");
+            File.Delete(escaped);
+            using (var ms = new MemoryStream())
+            {
+                using (var z = new System.IO.Compression.ZipArchive(ms, System.IO.Compression.ZipArchiveMode.Create, true))
+                using (var w = new StreamWriter(z.CreateEntry("Design/../../escaped.txt").Open())) w.Write("outside");
+                byte[] key = (byte[])Archive.GetMap(), data = ms.ToArray();
+                for (int i = 0; i < data.Length; i++) data[i] ^= key[i % key.Length];
+                File.WriteAllBytes(zip, data);
+            }
+            Assert.Throws<IOException>(() => Archive.UnZipFolder(zip, out1, Archive.GetMap()));
+            Assert.False(File.Exists(escaped));
         }
 
         [Fact]
