@@ -112,6 +112,13 @@ namespace CS.Rescue.Tests
             Sim.Click(form, "label_Map_Edit_Click");
             var editor = (ColorDefinationForm)Sim.Get(form, "ColorDef_Form");
             Assert.True(robot.bShowFrontCam);
+            Sim.Find<RadioButton>(editor, "radio_HSL").Checked = true;
+            Assert.False(robot.bRGBColorSpace);
+            Sim.Find<RadioButton>(editor, "radio_RGB").Checked = true;
+            NumericUpDown minArea = Sim.Find<NumericUpDown>(editor, "nUD_Min_A");
+            minArea.Value = 255;
+            minArea.UpButton();
+            Assert.Equal(255, Sim.Find<NumericUpDown>(editor, "nUD_Max_A").Value);
             ListBox list = Sim.Find<ListBox>(editor, "list_Colors");
             foreach (string name in new[] { "red", "cyan" })
             {
@@ -137,6 +144,15 @@ namespace CS.Rescue.Tests
             list.SelectedIndex = 0;
             Sim.Call(editor, "bt_Del_Color_Click", null, EventArgs.Empty);
             Assert.Equal("cyan", Assert.Single(robot.colors).Name);
+            editor.Close();
+
+            Sim.Click(form, "label_Map_Edit_Click");
+            editor = (ColorDefinationForm)Sim.Get(form, "ColorDef_Form");
+            Sim.Call(editor, "bt_Add_Color_Click", null, EventArgs.Empty);
+            Sim.AnswerMessage("Yes");
+            Sim.Call(editor, "bt_Cancel_Click", null, EventArgs.Empty);
+            Assert.Equal("cyan", Assert.Single(robot.colors).Name);
+            Assert.Same(robot.colors[0], Assert.Single(Sim.Find<ListBox>(editor, "list_Colors").Items));
             editor.Close();
 
             Sim.Set(Sim.Get(form, "allEntities"), "SelectedRobot", null);

@@ -173,6 +173,9 @@ namespace ZALVETIA.Rescue
                 Height++;
                 g.DrawLine(p, 3, Height * 20, 210, Height * 20);
             }
+            p.Dispose();
+            sfh.Dispose();
+            sFormat.Dispose();
 
             if (4 + 20 * Height >= panel_Info.Size.Height)
                 lb_Info.Size = new Size(195, 4 + 20 * Height);
@@ -226,6 +229,7 @@ namespace ZALVETIA.Rescue
                     curList[k] = v;
                 }
             }
+            c.Dispose();
         }
 
         private void lb_Info_Paint(object sender, PaintEventArgs e)

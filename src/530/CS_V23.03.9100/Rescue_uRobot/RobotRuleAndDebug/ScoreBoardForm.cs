@@ -249,6 +249,7 @@ namespace ZALVETIA.Rescue
             }
 
             g.ResetTransform();
+            font1.Dispose();
         }
         private Brush GetGemDrawColor(GemType type)
         {
@@ -296,10 +297,12 @@ namespace ZALVETIA.Rescue
             g.DrawString(GameTime, font, Brushes.Black, new Rectangle(600, 38, 160, 40), sFormat);
 
 
+            font.Dispose();
             font = new Font("Arial", (float)30);
             g.DrawString(GameInfo.BlueTeam.Score.ToString(), font, Brushes.White, new Rectangle(449, 38, 120, 40), sFormat);
             g.DrawString(GameInfo.RedTeam.Score.ToString(), font, Brushes.White, new Rectangle(796, 38, 120, 40), sFormat);
 
+            font.Dispose();
             font = new Font("System", (float)15);
             g.DrawString(GameInfo.BlueTeam.Name, font, Brushes.Black, new Rectangle(456, 71, 180, 24), sFormat);
             g.DrawString(GameInfo.RedTeam.Name, font, Brushes.Black, new Rectangle(730, 71, 180, 24), sFormat);
@@ -318,6 +321,7 @@ namespace ZALVETIA.Rescue
                 else
                     g.DrawImage(Rescue.Properties.Resources.RedCar_28x19, new Rectangle(left - 6, Height + 5, 24, 16));
 
+                font.Dispose();
                 font = new Font("Arial Black", (float)12);
                 g.DrawString(SBInfo[i].ShowInfo, font, Brushes.White, new Rectangle(left + 20, Height, 320, 22), sfh);
                 index++;
@@ -330,8 +334,8 @@ namespace ZALVETIA.Rescue
 
             for (int i = 0; i < 6; i++)
             {
-                g.FillPath(GetGemDrawColor(GameInfo.BlueTeam.RobA.GetGemType(i)), GetPath(true, i));
-                g.FillPath(GetGemDrawColor(GameInfo.RedTeam.RobA.GetGemType(i)), GetPath(false, i));
+                using (GraphicsPath path = GetPath(true, i)) g.FillPath(GetGemDrawColor(GameInfo.BlueTeam.RobA.GetGemType(i)), path);
+                using (GraphicsPath path = GetPath(false, i)) g.FillPath(GetGemDrawColor(GameInfo.RedTeam.RobA.GetGemType(i)), path);
             }
 
 
@@ -349,6 +353,9 @@ namespace ZALVETIA.Rescue
 
             OnMoveResize();
             font.Dispose();
+            sFormat.Dispose();
+            sfh.Dispose();
+            sff.Dispose();
             g.Dispose();
         }
 
@@ -366,6 +373,10 @@ namespace ZALVETIA.Rescue
             Font font = new Font("Elephant", 24);
 
             e.Graphics.DrawString(GameTime, font, Brushes.White, new Rectangle(0, 10, 320, 80), sFormat);
+            font.Dispose();
+            sFormat.Dispose();
+            sfh.Dispose();
+            sff.Dispose();
         }
 
         private void pictureBox1_Click(object sender, EventArgs e)

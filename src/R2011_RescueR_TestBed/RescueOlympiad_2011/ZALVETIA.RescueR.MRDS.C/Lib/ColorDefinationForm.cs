@@ -88,7 +88,11 @@ namespace ZALVETIA.Rescue
             }
 
             if (curColor == null)
+            {
+                rob.bRGBColorSpace = radio_RGB.Checked;
+                rob.InitLookupTable();
                 return;
+            }
 
             curColor.Name = textBox_Name.Text;
             curColor.Min1 = (int)nUD_Min1.Value;
@@ -179,6 +183,7 @@ namespace ZALVETIA.Rescue
 
         private void ColorDefinationForm_Load(object sender, EventArgs e)
         {
+            colors.Clear();
             foreach (ZALVETIA.Rescue.Lib.DIY_WheelWithArm_RobotEntity.ColorRange c in rob.colors)
                 colors.Add(c.Clone());
             lb_SimuImage.Size = new Size(320, 240);
@@ -316,7 +321,10 @@ namespace ZALVETIA.Rescue
             x = x > 303 ? 303 : (x < 0 ? 0 : x);
             y = y > 223 ? 223 : (y < 0 ? 0 : y);
 
+            Image old = pictureBox2.BackgroundImage;
             pictureBox2.BackgroundImage = BMPCopy((Bitmap)lb_SimuImage.BackgroundImage, new Rectangle(x, y, 16, 16));
+            if (old != null)
+                old.Dispose();
         }
 
         private void pictureBox2_MouseMove(object sender, MouseEventArgs e)
@@ -326,10 +334,10 @@ namespace ZALVETIA.Rescue
             if (pictureBox2.BackgroundImage == null)
                 return;
 
-            int x = e.X > 127 ? 127 : (e.X < 0 ? 0 : e.X);
-            int y = e.Y > 127 ? 127 : (e.Y < 0 ? 0 : e.Y);
-            x /= 8;
-            y /= 8;
+            int x = e.X >= pictureBox2.Width ? pictureBox2.Width - 1 : (e.X < 0 ? 0 : e.X);
+            int y = e.Y >= pictureBox2.Height ? pictureBox2.Height - 1 : (e.Y < 0 ? 0 : e.Y);
+            x = x * 16 / pictureBox2.Width;
+            y = y * 16 / pictureBox2.Height;
             Color pixel = ((Bitmap)pictureBox2.BackgroundImage).GetPixel(x, y);
 
             int H = 0, S = 0, I = 0;
@@ -340,14 +348,18 @@ namespace ZALVETIA.Rescue
 
         private void bt_Cancel_Click(object sender, EventArgs e)
         {
-            if (MessageBox.Show("Quit without save changes?", "Confirm", MessageBoxButtons.YesNo) == DialogResult.Yes)
+            if (MessageBox.Show("Quit without save changes?", "Confirm", MessageBoxButtons.YesNo) == DialogResult.No)
                 return;
 
+            rob.colors.Clear();
+            list_Colors.Items.Clear();
+            curColor = null;
             foreach (ZALVETIA.Rescue.Lib.DIY_WheelWithArm_RobotEntity.ColorRange c in colors)
             {
-                colors.Add(c.Clone());
-                list_Colors.Items.Add(c);
+                rob.colors.Add(c.Clone());
+                list_Colors.Items.Add(rob.colors[rob.colors.Count - 1]);
             }
+            rob.InitLookupTable();
         }
 
         private void bt_C_Code_Click(object sender, EventArgs e)
@@ -815,7 +827,7 @@ namespace ZALVETIA.Rescue
             // 
             this.nUD_Min_A.Location = new Point(252, 573);
             this.nUD_Min_A.Margin = new Padding(4);
-            this.nUD_Min_A.Maximum = new decimal(new int[] { 1000, 0, 0, 0 });
+            this.nUD_Min_A.Maximum = new decimal(new int[] { 255, 0, 0, 0 });
             this.nUD_Min_A.Name = "nUD_Min_A";
             this.nUD_Min_A.Size = new Size(67, 20);
             this.nUD_Min_A.TabIndex = 5;
