@@ -165,6 +165,7 @@ namespace ZALVETIA.Rescue
 
         private bool ICool_GenerateSumbitRusult()
         {
+            SaveFileDialog SF = null;
             try
             {
                 if (iCoolSumbitStatus != 0) return false;
@@ -192,7 +193,7 @@ namespace ZALVETIA.Rescue
                 string fullname = ori_dir + "\\" + ori_name + "\\" + ori_name;
 
                 /*Save As.........*/
-                SaveFileDialog SF = new SaveFileDialog();
+                SF = new SaveFileDialog();
                 SF.AddExtension = true;
                 SF.Filter = RscSYS.Get("ICOOL Submission File", "ICOOl提交文件") + "(*.ics)|*.ics";
                 SF.Title = RscSYS.Get("Save ICOOL Submission File", "保存ICOOL提交文件");
@@ -231,7 +232,7 @@ namespace ZALVETIA.Rescue
                 string Inf = "";
                 if (ti.TotalSeconds > 0)
                 {
-                    Inf = "0" + ti.Minutes.ToString() + ":";
+                    Inf = ((int)ti.TotalMinutes).ToString("00") + ":";
                     if (ti.Seconds < 10)
                     {
                         Inf = Inf + "0";
@@ -257,6 +258,11 @@ namespace ZALVETIA.Rescue
             {
                 iCoolSumbitStatus = 0;
                 MessageBox.Show(e.ToString());
+                return false;
+            }
+            finally
+            {
+                if (SF != null) SF.Dispose();
             }
             return true;
         }

@@ -434,7 +434,7 @@ namespace ZALVETIA.Rescue
             string sCuntDown="";
             if(dur.TotalSeconds>0)
             {
-                sCuntDown="0"+dur.Minutes.ToString()+":";
+                sCuntDown=((int)dur.TotalMinutes).ToString("00")+":";
                 if(dur.Seconds<10)sCuntDown+="0";
                 sCuntDown+=dur.Seconds.ToString()+"\n";
             }else

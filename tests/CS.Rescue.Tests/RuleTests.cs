@@ -39,7 +39,10 @@ namespace CS.Rescue.Tests
             Sim.Click(form, "pB_GamePlay_Click");
             Assert.Equal("World2", Sim.State);
             Assert.Equal(GameInfoStart, Blue.Score);
+            Sim.SetGame("CompetitionDuration_VR", 61);
             Sim.Tick(form);
+            Assert.StartsWith("60:", (string)Sim.Get(Sim.Get(form, "scoreForm"), "GameTime"));
+            Sim.SetGame("CompetitionDuration_VR", 8);
             Assert.Contains("mode=1", blue.GetDebugInfo());
             Assert.Equal(30, Sim.Get(red, "LeftSpeed"));
 

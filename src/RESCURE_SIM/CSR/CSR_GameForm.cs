@@ -36,10 +36,10 @@ namespace ZALVETIA.Rescue
                         fPercent = fPercent < 0 ? 0 : fPercent;
                         fPercent = fPercent > 1 ? 1: fPercent;
                         if (sdi.bSteadyColor)
-                            e.Graphics.FillRectangle(new SolidBrush(sdi.FillColor), new Rectangle(sdi.BarPos, new Size((int)(barSize.Width * fPercent), barSize.Height)));
+                            using (SolidBrush b = new SolidBrush(sdi.FillColor)) e.Graphics.FillRectangle(b, new Rectangle(sdi.BarPos, new Size((int)(barSize.Width * fPercent), barSize.Height)));
                         else {
                             Color c = Color.FromArgb((int)(sdi.FillColor.R * fPercent), (int)(sdi.FillColor.G * fPercent), (int)(sdi.FillColor.B * fPercent));
-                            e.Graphics.FillRectangle(new SolidBrush(c), new Rectangle(sdi.BarPos, new Size((int)(barSize.Width * fPercent), barSize.Height)));
+                            using (SolidBrush b = new SolidBrush(c)) e.Graphics.FillRectangle(b, new Rectangle(sdi.BarPos, new Size((int)(barSize.Width * fPercent), barSize.Height)));
                         }
                                 
                         if (sensorCC[i].Max > 1000)
@@ -48,6 +48,7 @@ namespace ZALVETIA.Rescue
                     }
                 }
             }
+            text_font.Dispose();
         }
         #region mini game
         private void bt_Help_Click(object sender, EventArgs e)
@@ -112,9 +113,11 @@ namespace ZALVETIA.Rescue
         private bool ConectRealRobot(ref WheelBot_Real robot)
         {
             if (robot == null) return false;
-		    AddRealRobotForm dlg = new AddRealRobotForm(robot.nickname, robot.MyID);
-            if (dlg.ShowDialog() != DialogResult.OK) return false;
-            if (!robot.Connect(dlg.PortPara, dlg.RobotID)) return false;
+		    using (AddRealRobotForm dlg = new AddRealRobotForm(robot.nickname, robot.MyID))
+            {
+                if (dlg.ShowDialog() != DialogResult.OK) return false;
+                if (!robot.Connect(dlg.PortPara, dlg.RobotID)) return false;
+            }
 		    return true;
         }
         private int DisConectRealRobot(VisualEntity robot)
@@ -302,6 +305,7 @@ namespace ZALVETIA.Rescue
         private void ControlForm_KeyUp(object sender, KeyEventArgs e)
         {
             if (PlatformSlectionForm.bICOOL && (GameInfo.game_state == GameState.World1 || GameInfo.game_state == GameState.World2)) return;
+            if (allEntities.SelectedRobot == null) return;
             if (((object)allEntities.SelectedRobot).GetType() == ((object)allEntities.Virtual_Blue).GetType())
                 ((DIY_WheelRobot_Entity)(DIY_WheelWithArm_RobotEntity)allEntities.SelectedRobot).SetSpeed(0, 0);
             else ((WheelBot_Real)allEntities.SelectedRobot).SetSpeed(0 ,0);

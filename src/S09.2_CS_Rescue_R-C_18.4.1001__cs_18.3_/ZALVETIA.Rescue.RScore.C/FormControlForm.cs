@@ -92,6 +92,7 @@ namespace ZALVETIA.Rescue
 
 				//Start Communication Device Detector
 				Thread CSDev = new Thread(CSDevThread);
+				CSDev.IsBackground = true;
 				CSDev.Start();
 
 				
@@ -274,8 +275,10 @@ namespace ZALVETIA.Rescue
 				if ((angle_4Q) < -8 ) continue;
 
 				if (dis < max)
+				{
 				    FoundObject = gem;
-				max = dis;
+				    max = dis;
+				}
 			}
 			if (max < 1f) return true;
 			return false;

@@ -264,12 +264,12 @@ namespace ZALVETIA.Rescue
             if (allEntities.Virtual_Red != null)
             {
                 allEntities.Virtual_Red.UnLoadAI();
-                allEntities.Virtual_Blue.Stop();
+                allEntities.Virtual_Red.Stop();
             }
             if (allEntities.Virtual_Blue != null)
             {
                 allEntities.Virtual_Blue.UnLoadAI();
-                allEntities.Virtual_Red.Stop();
+                allEntities.Virtual_Blue.Stop();
             }
             if (allEntities.Real_Blue != null) allEntities.Real_Blue.Stop();
             if (allEntities.Real_Red != null)  allEntities.Real_Red.Stop();

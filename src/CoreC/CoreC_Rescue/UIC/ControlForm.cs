@@ -88,7 +88,7 @@ namespace ZALVETIA.Rescue
                 else
                 {
                     if (!game_controlers.gsic[gsiIndex].gss.bButtons[0] && !game_controlers.gsic[gsiIndex].gss.bButtons[2] &&
-                        !game_controlers.gsic[gsiIndex].gss.bButtons[1] && game_controlers.gsic[gsiIndex].gss.bButtons[3])
+                        !game_controlers.gsic[gsiIndex].gss.bButtons[1] && !game_controlers.gsic[gsiIndex].gss.bButtons[3])
                     {
 
                         DriveRobot(0, 0);
@@ -211,8 +211,12 @@ namespace ZALVETIA.Rescue
             {
                 g.DrawArc(Pens.Silver, (W / 2) + y2, 0, -2 * y2, H, 90, 180);
             }
+            g.Dispose();
 
+            Image old = picJoystick.BackgroundImage;
             picJoystick.BackgroundImage = pBmp;
+            if (old != null)
+                old.Dispose();
         }
 
         public void UpdateJoystickAxes(PictureBox picJoystick, int ax, int ay)

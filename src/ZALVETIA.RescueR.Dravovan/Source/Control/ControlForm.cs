@@ -235,17 +235,20 @@ namespace ZALVETIA.Rescue
         {
             try
             {
-                System.Diagnostics.Process p = new System.Diagnostics.Process();
-                p.StartInfo.FileName = Application;
-                p.StartInfo.Arguments = Argument;
-                p.StartInfo.UseShellExecute = false;
-                p.StartInfo.RedirectStandardOutput = true;
-                p.StartInfo.RedirectStandardError = true;
-                p.StartInfo.WorkingDirectory = WorkingDirectory;
-                p.Start();
-                string strResult = p.StandardError.ReadToEnd() + p.StandardOutput.ReadToEnd();
-                p.WaitForExit();
-                return strResult;
+                using (System.Diagnostics.Process p = new System.Diagnostics.Process())
+                {
+                    p.StartInfo.FileName = Application;
+                    p.StartInfo.Arguments = Argument;
+                    p.StartInfo.UseShellExecute = false;
+                    p.StartInfo.RedirectStandardOutput = true;
+                    p.StartInfo.RedirectStandardError = true;
+                    p.StartInfo.WorkingDirectory = WorkingDirectory;
+                    p.Start();
+                    System.Threading.Tasks.Task<string> strError = p.StandardError.ReadToEndAsync();
+                    string strResult = p.StandardOutput.ReadToEnd();
+                    p.WaitForExit();
+                    return strError.Result + strResult;
+                }
             }
             catch (Exception ex)
             {
