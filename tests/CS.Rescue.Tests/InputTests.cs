@@ -3,6 +3,7 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
+using System.Windows.Forms;
 using CS.Base.Doc;
 using Xunit;
 using ZALVETIA.Rescue;
@@ -68,6 +69,12 @@ namespace CS.Rescue.Tests
             Assert.Equal(80, Sim.Get(blue, "RightSpeed"));
             Sim.Tick(form);
             Assert.Equal(0, Sim.Get(blue, "LeftSpeed"));
+            using (var f = new FileStream(pad, FileMode.Append)) f.Write(Event(0, 1, 0), 0, 8);
+            for (int i = 0; i < 3; i++) Sim.Tick(form);
+            Sim.Call(form, "ControlForm_KeyDown", form, new KeyEventArgs(Keys.Up));
+            Sim.Tick(form);
+            Sim.Tick(form);
+            Assert.Equal(40, Sim.Get(blue, "LeftSpeed"));
 
             Sim.AnswerMessage("Yes");
             form.Close();

@@ -88,7 +88,7 @@ namespace ZALVETIA.Rescue
                 else
                 {
                     if (!game_controlers.gsic[gsiIndex].gss.bButtons[0] && !game_controlers.gsic[gsiIndex].gss.bButtons[2] &&
-                        !game_controlers.gsic[gsiIndex].gss.bButtons[1] && !game_controlers.gsic[gsiIndex].gss.bButtons[3])
+                        !game_controlers.gsic[gsiIndex].gss.bButtons[1] && game_controlers.gsic[gsiIndex].gss.bButtons[3])
                     {
 
                         DriveRobot(0, 0);
