@@ -437,11 +437,7 @@ namespace ZALVETIA.Rescue
             }
             else
             {
-                string message = "";
-
-                message = "Stop?";
-                
-                if (MessageBox.Show(message, "Confirm", MessageBoxButtons.YesNo) == DialogResult.Yes)
+                if (MessageBox.Show("Stop?", "Confirm", MessageBoxButtons.YesNo) == DialogResult.Yes)
                 {
                     StopRobot_and_EndGame(); Enter_Ready();
 

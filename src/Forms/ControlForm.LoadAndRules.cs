@@ -180,13 +180,11 @@ namespace ZALVETIA.Rescue
 				if (allEntities.SelectedRobot.GetType()
 					== allEntities.Virtual_Blue.GetType())
 				{
-					DIY_WheelWithArm_RobotEntity mrobot = (DIY_WheelWithArm_RobotEntity)allEntities.SelectedRobot;
-					UpdateSensorValueGUI_Virtual(mrobot);
+					UpdateSensorValueGUI_Virtual((DIY_WheelWithArm_RobotEntity)allEntities.SelectedRobot);
 				}
 				if ((allEntities.SelectedRobot.GetType().ToString()).Contains("WheelBot_Real"))
 				{
-					WheelBot_Real mrobot11 = (WheelBot_Real)allEntities.SelectedRobot;
-					UpdateSensorValueGUI_Real(mrobot11, 1);
+					UpdateSensorValueGUI_Real((WheelBot_Real)allEntities.SelectedRobot, 1);
 				}
 			}
 			pB_Sensors.Invalidate();

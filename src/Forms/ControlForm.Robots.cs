@@ -122,8 +122,7 @@ namespace ZALVETIA.Rescue
         }
         private int DisConectRealRobot(VisualEntity robot)
         {
-            int i = ((WheelBot_Real)robot).Close();
-            return i;
+            return ((WheelBot_Real)robot).Close();
         }
         private void UpdateRobotButtons()
         {
@@ -306,8 +305,8 @@ namespace ZALVETIA.Rescue
         {
             if (PlatformSlectionForm.bICOOL && (GameInfo.game_state == GameState.World1 || GameInfo.game_state == GameState.World2)) return;
             if (allEntities.SelectedRobot == null) return;
-            if (((object)allEntities.SelectedRobot).GetType() == ((object)allEntities.Virtual_Blue).GetType())
-                ((DIY_WheelRobot_Entity)(DIY_WheelWithArm_RobotEntity)allEntities.SelectedRobot).SetSpeed(0, 0);
+            if (allEntities.SelectedRobot.GetType() == allEntities.Virtual_Blue.GetType())
+                ((DIY_WheelRobot_Entity)allEntities.SelectedRobot).SetSpeed(0, 0);
             else ((WheelBot_Real)allEntities.SelectedRobot).SetSpeed(0 ,0);
         }
 

@@ -80,8 +80,7 @@ namespace ZALVETIA.Rescue
             TreasureHuntField.FieldType FType = TreasureHuntField.FieldType.TreasureHunt_M2015;
             if (RscSYS.curPltfm.bHasWall || field.ID == 1) FType = TreasureHuntField.FieldType.TreasureHunt;
 
-            TreasureHuntField tmpField = null;
-            tmpField = new TreasureHuntField(FType, field.field_info, field.Position);
+            TreasureHuntField tmpField = new TreasureHuntField(FType, field.field_info, field.Position);
             tmpField.State.Name = "TreasureHunt Field" + field.ID;
             tmpField.State.Flags = Microsoft.Robotics.Simulation.Physics.EntitySimulationModifiers.Kinematic;
             SimulationEngine.GlobalInstancePort.Insert(tmpField);

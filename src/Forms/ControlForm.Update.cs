@@ -1,7 +1,6 @@
 namespace ZALVETIA.Rescue
 {
     using ZALVETIA.Rescue.Lib;
-    using Microsoft.Robotics.Simulation.Engine;
     using System;
     using System.Collections.Generic;
     using System.Windows.Forms;
@@ -75,7 +74,7 @@ namespace ZALVETIA.Rescue
                     if (GameInfo.BlueTeam.bQuit)
                         allEntities.Virtual_Blue.SetPose(new xXNA.Vector3(1000, 0.01f, 1000), new xXNA.Vector3(0, 0, 0));
                     else
-                        allEntities.Virtual_Blue.SetPose(new xXNA.Vector3((float)movepos.X + OriginP.X, 0.022f, (float)movepos.Z + OriginP.Z), new xXNA.Vector3(0, TeleportP.W, 0));
+                        allEntities.Virtual_Blue.SetPose(new xXNA.Vector3(movepos.X + OriginP.X, 0.022f, movepos.Z + OriginP.Z), new xXNA.Vector3(0, TeleportP.W, 0));
                 }
                 else if ((GameInfo.BlueTeam.RobA.PenaltyTime > 0) || (GameInfo.BlueTeam.bQuit))
                 {
@@ -103,7 +102,7 @@ namespace ZALVETIA.Rescue
                     xXNA.Vector4 TeleportP = allEntities.Field2.field_info.TeleportRed[this.TeleportPosRed];
                     var movepos = CurField.FindNearestPoint_ForPlacing(new xXNA.Vector3(TeleportP.X, TeleportP.Y, TeleportP.Z), GetOppoRobotPos(RobotID.Red1, GetGemPoses()));
                     if (!GameInfo.RedTeam.bQuit)
-                        allEntities.Virtual_Red.SetPose(new xXNA.Vector3((float)movepos.X + OriginP.X, 0.022f, (float)movepos.Z + OriginP.Z), new xXNA.Vector3(0, TeleportP.W, 0));
+                        allEntities.Virtual_Red.SetPose(new xXNA.Vector3(movepos.X + OriginP.X, 0.022f, movepos.Z + OriginP.Z), new xXNA.Vector3(0, TeleportP.W, 0));
                     else
                         allEntities.Virtual_Red.SetPose(new xXNA.Vector3(1000,0.01f, 1000), new xXNA.Vector3(0, 0, 0));
                 }
@@ -270,7 +269,7 @@ namespace ZALVETIA.Rescue
 
                         var movepos = CurField.FindNearestPoint_ForPlacing(new xXNA.Vector3(TeleportP.X, TeleportP.Y, TeleportP.Z), GetOppoRobotPos(RobotID.Blue1, GetGemPoses()));
 
-                        allEntities.Virtual_Blue.SetPose(new xXNA.Vector3((float)movepos.X + OriginP.X, 0.022f, (float)movepos.Z + OriginP.Z), new xXNA.Vector3(0, TeleportP.W, 0));
+                        allEntities.Virtual_Blue.SetPose(new xXNA.Vector3(movepos.X + OriginP.X, 0.022f, movepos.Z + OriginP.Z), new xXNA.Vector3(0, TeleportP.W, 0));
                     }
                 }
                 else
@@ -309,7 +308,7 @@ namespace ZALVETIA.Rescue
                         xXNA.Vector4 TeleportP = CurField.field_info.TeleportRed[this.TeleportPosRed];
                         var movepos = CurField.FindNearestPoint_ForPlacing(new xXNA.Vector3(TeleportP.X, TeleportP.Y, TeleportP.Z), GetOppoRobotPos(RobotID.Red1, GetGemPoses()));
 
-                        allEntities.Virtual_Red.SetPose(new xXNA.Vector3((float)movepos.X + OriginP.X, 0.022f, (float)movepos.Z + OriginP.Z), new xXNA.Vector3(0, TeleportP.W, 0));
+                        allEntities.Virtual_Red.SetPose(new xXNA.Vector3(movepos.X + OriginP.X, 0.022f, movepos.Z + OriginP.Z), new xXNA.Vector3(0, TeleportP.W, 0));
                     }
                 }
                 else
@@ -531,25 +530,25 @@ namespace ZALVETIA.Rescue
         {
             float DisThreshold = 0.03f;
             float RotThreshold = 6;
-            this.HisPos[(int)robID, this.TimeIndexCM % 5] = robot.Position;
-            this.HisRot[(int)robID, this.TimeIndexCM % 5] = robot.Rotation;
+            this.HisPos[(int)robID, this.TimeIndexCM % MaxP] = robot.Position;
+            this.HisRot[(int)robID, this.TimeIndexCM % MaxP] = robot.Rotation;
             if (bQuit) return;
             if (!GIR.bInGame) return;
-            bool bStayed = false;
-            for (int i = 1; i < 5; i++)
+            bool bMoved = false;
+            for (int i = 1; i < MaxP; i++)
             {
                 if (this.DisV3(this.HisPos[(int)robID, 0], this.HisPos[(int)robID, i]) > DisThreshold)
                 {
-                    bStayed = true; break;
+                    bMoved = true; break;
                 }
                 if (this.DisV3(this.HisRot[(int)robID, 0], this.HisRot[(int)robID, i]) > RotThreshold)
                 {
-                    bStayed = true; break;
+                    bMoved = true; break;
                 }
             }
-            if (bStayed) return;
+            if (bMoved) return;
 
-            this.HisPos[(int)robID, this.TimeIndexCM % 5] = new Microsoft.Xna.Framework.Vector3(1000, 1000, 1000);
+            this.HisPos[(int)robID, this.TimeIndexCM % MaxP] = new Microsoft.Xna.Framework.Vector3(1000, 1000, 1000);
             if (robID == RobotID.Blue1) Relocate_BlueA(false);
             if (robID == RobotID.Red1) Relocate_RedA(false);
         }
@@ -604,7 +603,7 @@ namespace ZALVETIA.Rescue
             if (this.allEntities.IAgents != null)
             {
                 foreach (IAgent item in this.allEntities.IAgents)
-                    oPoses.Add(((VisualEntity)item).Position);
+                    oPoses.Add(item.Position);
             }
 
             if (oppoPoses != null)

@@ -292,18 +292,18 @@ namespace ZALVETIA.Rescue
             sff.Alignment = StringAlignment.Far;
             sff.LineAlignment = StringAlignment.Far;
 
-            Font font = new Font("Arial Black", (float)30);
+            Font font = new Font("Arial Black", 30);
 
             g.DrawString(GameTime, font, Brushes.Black, new Rectangle(600, 38, 160, 40), sFormat);
 
 
             font.Dispose();
-            font = new Font("Arial", (float)30);
+            font = new Font("Arial", 30);
             g.DrawString(GameInfo.BlueTeam.Score.ToString(), font, Brushes.White, new Rectangle(449, 38, 120, 40), sFormat);
             g.DrawString(GameInfo.RedTeam.Score.ToString(), font, Brushes.White, new Rectangle(796, 38, 120, 40), sFormat);
 
             font.Dispose();
-            font = new Font("System", (float)15);
+            font = new Font("System", 15);
             g.DrawString(GameInfo.BlueTeam.Name, font, Brushes.Black, new Rectangle(456, 71, 180, 24), sFormat);
             g.DrawString(GameInfo.RedTeam.Name, font, Brushes.Black, new Rectangle(730, 71, 180, 24), sFormat);
 
@@ -322,7 +322,7 @@ namespace ZALVETIA.Rescue
                     g.DrawImage(Rescue.Properties.Resources.RedCar_28x19, new Rectangle(left - 6, Height + 5, 24, 16));
 
                 font.Dispose();
-                font = new Font("Arial Black", (float)12);
+                font = new Font("Arial Black", 12);
                 g.DrawString(SBInfo[i].ShowInfo, font, Brushes.White, new Rectangle(left + 20, Height, 320, 22), sfh);
                 index++;
 
